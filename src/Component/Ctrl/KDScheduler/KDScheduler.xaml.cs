@@ -8,7 +8,6 @@ using System.Windows.Media;
 using System.ComponentModel;
 using DevExpress.Xpf.Scheduler;
 using DevExpress.XtraScheduler;
-using DevExpress.Xpf.Data;
 
 namespace Kingdee.BOS.XPF.K3.Component.Ctrl.KDScheduler
 {

@@ -3,6 +3,7 @@ using Newtonsoft.Json.Linq;
 using Kingdee.BOS.XPF.Component;
 using Kingdee.BOS.XPF.Component.CtrlProxy;
 using Kingdee.BOS.XPF.K3.Component.Ctrl.CRM;
+using Kingdee.BOS.Client.Core;
 using Kingdee.BOS.JSON;
 
 namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy.CRM

@@ -2,6 +2,7 @@ using System;
 using Kingdee.BOS.XPF.Component;
 using Kingdee.BOS.XPF.Component.CtrlProxy;
 using Kingdee.BOS.XPF.K3.Component.Ctrl.CRM;
+using Kingdee.BOS.Client.Core;
 using Kingdee.BOS.JSON;
 using Newtonsoft.Json.Linq;
 

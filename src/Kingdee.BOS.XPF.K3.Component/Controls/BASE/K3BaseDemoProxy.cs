@@ -3,10 +3,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy.BASE
 	using System;
 	using Kingdee.BOS.Client.Core;
 	using Kingdee.BOS.JSON;
-	using Kingdee.BOS.Orm.DataEntity;
 	using Kingdee.BOS.Util;
-	using Kingdee.BOS.Core.ExternalService;
-	using Kingdee.BOS.Core.CommonBusinessParameter;
 	using Kingdee.BOS.XPF.Component.CtrlProxy;
 	using Kingdee.BOS.XPF.Component.Utils;
 	using Kingdee.BOS.XPF.K3.Component.Ctrl.BASE;

@@ -139,7 +139,7 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
 
 			switch (e.Key)
 			{
-				case Key.Space:
+				case System.Windows.Input.Key.Space:
 					if (
 						(strKey == "FDEBIT")
 						|| (strKey == "FCREDIT"))
@@ -149,7 +149,7 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
 						return;
 					}
 					break;
-				case Key.Escape: // 摘要选择分录设置0 kd.bos.form,强制输0
+				case System.Windows.Input.Key.Escape: // 摘要选择分录设置0 kd.bos.form,强制输0
 					if (
 						(strKey == "FDEBIT")
 						|| (strKey == "FCREDIT"))
@@ -169,7 +169,7 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
 						return;
 					}
 					break;
-				case Key.OemPlus:
+				case System.Windows.Input.Key.OemPlus:
 					if (
 						(strKey == "FDEBIT")
 						|| (strKey == "FCREDIT"))
@@ -186,7 +186,7 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
 						return;
 					}
 					break;
-				case Key.Return:
+				case System.Windows.Input.Key.Return:
 					if (strKey == "FDETAILID" && this._dataGridProxy.GridControl.View.ActiveEditor != null && StringUtils.IsEmpty(this._dataGridProxy.GridControl.View.ActiveEditor.DisplayText))
 					{
 						this._dataGridProxy.GridControl.View.EnterMoveNextColumn = false;

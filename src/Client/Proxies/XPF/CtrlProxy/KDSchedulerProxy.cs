@@ -1,4 +1,4 @@
-using Kingdee.BOS.Client.Utils;
+using Kingdee.BOS.Resource;
 using Kingdee.BOS.JSON;
 using Kingdee.BOS.XPF.Component.CtrlProxy;
 using Kingdee.BOS.XPF.Controls;
@@ -6,6 +6,7 @@ using Kingdee.BOS.XPF.K3.Component.Ctrl.KDScheduler;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -587,6 +588,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                         }
                     }
                     ResourceItemSource = resources;
+                    jsonResource = value;
                     if (scheduler != null)
                     {
                         scheduler.FillResourceStorageData(ResourceItemSource);
@@ -829,7 +831,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                 }
             }
             AppointmentsSource = result;
-            return SchedulerXmlHelper.GetEventItemXmlCoreBase64(result);
+            return SchedulerXmlHelper.GetEventItemXmlCoreBase64<SchedulerEventItem>(result);
         }
 
         #endregion
@@ -940,8 +942,8 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                             exceptions.ForEach(x =>
                             {
                                 var exepetionId = GetEventItemId(x);
-                                scheduler.SchedulerControl.Storage.SetAppointmentId(e.Appointment, exepetionId);
-                                SetEventItemId(e.Appointment, exepetionId);
+                                scheduler.SchedulerControl.Storage.SetAppointmentId(x, exepetionId);
+                                SetEventItemId(x, exepetionId);
                             });
                         }
                     }

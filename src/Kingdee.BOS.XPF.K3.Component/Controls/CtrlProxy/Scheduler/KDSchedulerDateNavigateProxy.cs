@@ -5,7 +5,6 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
     using Kingdee.BOS.Client.Core;
     using Kingdee.BOS.JSON;
     using Kingdee.BOS.XPF.Component.CtrlProxy;
-    using Kingdee.BOS.XPF.Component.Ctrl.Scheduler;
     using System;
     using System.ComponentModel;
     using System.Globalization;
