@@ -24,6 +24,12 @@ namespace Kingdee.BOS.XPF.Component
             return _delayControlTypes.Count;
         }
 
+        /// <summary>Makes a proxy with the handler kept under its xtype.</summary>
+        public static IKDControlProxy CreateControlProxy(string xtype)
+        {
+            return _delayControlTypes[xtype]();
+        }
+
         /// <summary>The form's control proxies by key, as the client puts them on the form.</summary>
         public Dictionary<string, IKDControlProxy> Controls { get; } = new Dictionary<string, IKDControlProxy>();
 
