@@ -12,19 +12,6 @@ namespace DevExpress.Xpf.Editors
 {
     public delegate void EditValueChangingEventHandler(object sender, EditValueChangingEventArgs e);
 
-    public class EditValueChangingEventArgs : EventArgs
-    {
-        public EditValueChangingEventArgs(object oldValue, object newValue)
-        {
-            OldValue = oldValue;
-            NewValue = newValue;
-        }
-
-        public object OldValue { get; private set; }
-
-        public object NewValue { get; private set; }
-    }
-
     public class EditValueChangedEventArgs : EventArgs
     {
         public EditValueChangedEventArgs(object oldValue, object newValue)
@@ -36,6 +23,11 @@ namespace DevExpress.Xpf.Editors
         public object OldValue { get; private set; }
 
         public object NewValue { get; private set; }
+    }
+
+    public class EditValueChangingEventArgs : EditValueChangedEventArgs
+    {
+        public EditValueChangingEventArgs(object oldValue, object newValue) : base(oldValue, newValue) { }
     }
 
     public class ButtonEdit : TextBox
