@@ -48,6 +48,11 @@ namespace DevExpress.Xpf.Scheduler
             }
         }
 
+        public void ShowRecurrenceForm(UserControl parentForm, bool readOnly)
+        {
+            RecurrenceFormShowing?.Invoke(this, new RecurrenceFormEventArgs { ParentForm = parentForm });
+        }
+
         public event AppointmentEventHandler InitNewAppointment;
         public event EventHandler<EditAppointmentFormEventArgs> EditAppointmentFormShowing;
         public event EventHandler<RecurrenceFormEventArgs> RecurrenceFormShowing;

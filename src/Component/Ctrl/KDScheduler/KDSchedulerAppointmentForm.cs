@@ -1,5 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using DevExpress.Xpf.Scheduler;
 using DevExpress.XtraScheduler;
 
@@ -17,7 +18,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.KDScheduler
             foreach (string name in new string[] { "Subject", "Start", "End", "Description" })
             {
                 TextBox editor = new TextBox();
-                editor.SetBinding(TextBox.TextProperty, name);
+                editor.SetBinding(TextBox.TextProperty, new Binding(name) { UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged });
                 fields.Children.Add(new Label { Content = name });
                 fields.Children.Add(editor);
             }
@@ -31,8 +32,11 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.KDScheduler
                     window.Close();
                 }
             };
+            Button recurrence = new Button { Content = "Recurrence" };
+            recurrence.Click += (sender, e) => control.ShowRecurrenceForm(this, readOnly);
             StackPanel form = new StackPanel();
             form.Children.Add(fields);
+            form.Children.Add(recurrence);
             form.Children.Add(ok);
             this.Content = form;
         }

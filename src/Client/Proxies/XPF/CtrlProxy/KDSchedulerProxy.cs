@@ -759,6 +759,13 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                 AppointmentsSource = eventsource;
                 return;                
             }
+            if (AppointmentsSource != null)
+            {
+                foreach (var item in AppointmentsSource.List)
+                {
+                    eventsource.Add(item);
+                }
+            }
             foreach (var a in jValue)
             {
                 var jsonitemobject = (JObject)a;
