@@ -13,7 +13,6 @@ namespace DevExpress.Xpf.Grid
         public int RowHandle { get; set; }
         public ColumnBase Column { get; set; }
         public object Value { get; set; }
-        public object OldValue { get; set; }
     }
 
     public class ColumnBase

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using DevExpress.Utils;
 using DevExpress.XtraScheduler;
 using Kingdee.BOS.XPF.K3.Component.Ctrl.KDScheduler;
 using Newtonsoft.Json.Linq;
@@ -33,6 +34,17 @@ namespace Kingdee.BOS.XPF.K3.Component.Tests
 
             Assert.Equal(items.List.Select(Describe), fromBase64.List.Select(Describe));
             Assert.Equal(items.List.Select(Describe), fromFile.List.Select(Describe));
+
+            // Mapped appointments go to a file that isn't there yet, then over it with fewer.
+            var appointments = new NotificationCollection<Appointment>();
+            appointments.Add(new Appointment { Id = 1, Subject = "Visit", Start = Nine, End = Nine.AddHours(1), ResourceId = "r1" });
+            appointments.Add(new Appointment { Id = 2, Subject = "Call", Start = Nine, End = Nine.AddHours(1), ResourceId = "r2" });
+            string mapped = file + ".mapped";
+            SchedulerXmlHelper.WriteToXmlCore<SchedulerEventItem, Appointment>(appointments, mapped, SchedulerXmlHelper.CreateEventItemFromAppointment);
+            appointments.RemoveAt(1);
+            SchedulerXmlHelper.WriteToXmlCore<SchedulerEventItem, Appointment>(appointments, mapped, SchedulerXmlHelper.CreateEventItemFromAppointment);
+
+            Assert.Equal(new[] { 1 }, SchedulerXmlHelper.LoadFromXmlByFilePath<SchedulerEventItem>(mapped).List.Select(x => x.Id));
         }
 
         [Fact]

@@ -51,6 +51,7 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
         private OperateResultCollection _lstOperateResult = new OperateResultCollection();
         private IOperationResult _operationResult;
         private string _ocrSaveMsg = string.Empty;//识别结果保存失败的提示信息
+        private System.Threading.CountdownEvent _pendingSaves;//扫描中未完成的异步保存
 
         private KDComboBoxProxy _cboOcrTemplate;
         private KDWorkButtonProxy _btnInit;
@@ -243,58 +244,66 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
             _lstOperateResult.Clear();
             _ocrSaveMsg = string.Empty;
             _isSanning = true;
-            var sPath = AppDomain.CurrentDomain.BaseDirectory + @"\OcrResult\";
-            bool moreSheet = true;
-            int sheets = 0;
-            int re = -2;
-            BillOcrResultCollection ocrResultCollection = new BillOcrResultCollection();//要保存的集合
-            int index = 0;
-            while (moreSheet)
+            _pendingSaves = new System.Threading.CountdownEvent(1);
+            try
             {
-                BillOcrResult model = new BillOcrResult();
-
-                //扫描图片
-                string imgpath = string.Concat(sPath, "image_",
-                    DateTime.Now.ToString("yyyyMMddHHmmss"), index++, ".jpg");
-
-                //从插针扫描仪获取图片文件
-                billOcrEngine.AcquireAndRecogImage(imgpath, ref sheets, ref re);
-                model.Image = CommonFunc.GetImage(imgpath);
-
-                model.ModId = re;
-                model.TemplateId = _templateId;
-                model.TemplateFileName = _templateFileName;
-
-                GetRecogResult(model, sheets, re);
-
-                ocrResultCollection.Add(model);
-
-                if (ocrResultCollection.Count == DoSaveCount)//记录保存工作量
+                var sPath = AppDomain.CurrentDomain.BaseDirectory + @"\OcrResult\";
+                bool moreSheet = true;
+                int sheets = 0;
+                int re = -2;
+                BillOcrResultCollection ocrResultCollection = new BillOcrResultCollection();//要保存的集合
+                int index = 0;
+                while (moreSheet)
                 {
-                    DoAsynSave(ocrResultCollection);
+                    BillOcrResult model = new BillOcrResult();
+
+                    //扫描图片
+                    string imgpath = string.Concat(sPath, "image_",
+                        DateTime.Now.ToString("yyyyMMddHHmmss"), index++, ".jpg");
+
+                    //从插针扫描仪获取图片文件
+                    billOcrEngine.AcquireAndRecogImage(imgpath, ref sheets, ref re);
+                    model.Image = CommonFunc.GetImage(imgpath);
+
+                    model.ModId = re;
+                    model.TemplateId = _templateId;
+                    model.TemplateFileName = _templateFileName;
+
+                    GetRecogResult(model, sheets, re);
+
+                    ocrResultCollection.Add(model);
+
+                    if (ocrResultCollection.Count == DoSaveCount)//记录保存工作量
+                    {
+                        DoAsynSave(ocrResultCollection);
+                    }
+
+                    moreSheet = billOcrEngine.IsHavePaper();
+
                 }
 
-                moreSheet = billOcrEngine.IsHavePaper();
+                _pendingSaves.Signal();
+                _pendingSaves.Wait();//等待异步保存完成
+                if (ocrResultCollection.Count > 0)
+                {
+                    DoSyncSave(ocrResultCollection);
+                }
 
+                if (_lstOperateResult.Count > 0)
+                {
+                    var jsSerializer = new JavaScriptSerializer();
+                    var resultJson = jsSerializer.Serialize(_lstOperateResult);
+                    FireCustomEvents(Key, "SanRecogOver", resultJson);
+                }
+                else if (!string.IsNullOrWhiteSpace(_ocrSaveMsg))
+                {
+                    ShowErrorMesage(ResManager.LoadKDString("识别结果保存失败", "0025697000007529"), _ocrSaveMsg);
+                }
             }
-
-            if (ocrResultCollection.Count > 0)
+            finally
             {
-                DoSyncSave(ocrResultCollection);
+                _isSanning = false;
             }
-
-            if (_lstOperateResult.Count > 0)
-            {
-                var jsSerializer = new JavaScriptSerializer();
-                var resultJson = jsSerializer.Serialize(_lstOperateResult);
-                FireCustomEvents(Key, "SanRecogOver", resultJson);
-            }
-            else if (!string.IsNullOrWhiteSpace(_ocrSaveMsg))
-            {
-                ShowErrorMesage(ResManager.LoadKDString("识别结果保存失败", "0025697000007529"), _ocrSaveMsg);
-            }
-
-            _isSanning = false;
 
         }
         #endregion
@@ -315,38 +324,44 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
             _ocrSaveMsg = string.Empty;
             _isSanning = true;
 
-            OpenFileDialog opd = new OpenFileDialog();
-            opd.Multiselect = true;
-            opd.Filter = "jpg (*jpg)|*.jpg|tif (*.tif)|*.tif|bmp (*.bmp)|*.bmp|pdf (*.pdf)|*.pdf||";
-            if (opd.ShowDialog() == DialogResult.OK)
+            try
             {
-                string[] fileNames = opd.FileNames;
-                string strMsg = "";
-                if (!billOcrEngine.IsInit)
+                OpenFileDialog opd = new OpenFileDialog();
+                opd.Multiselect = true;
+                opd.Filter = "jpg (*jpg)|*.jpg|tif (*.tif)|*.tif|bmp (*.bmp)|*.bmp|pdf (*.pdf)|*.pdf||";
+                if (opd.ShowDialog() == DialogResult.OK)
                 {
-                    billOcrEngine.InitForm(GetLicense());
-                }
-                var resultCollection = RecognizeLoadedImg(fileNames, out strMsg);
-                if (resultCollection.Count > 0)
-                {
-                    DoSyncSave(resultCollection);
-                    if (_lstOperateResult.Count > 0)
+                    string[] fileNames = opd.FileNames;
+                    string strMsg = "";
+                    if (!billOcrEngine.IsInit)
                     {
-                        var jsSerializer = new JavaScriptSerializer();
-                        var resultJson = jsSerializer.Serialize(_lstOperateResult);
-                        FireCustomEvents(Key, "SanRecogOver", resultJson);
+                        billOcrEngine.InitForm(GetLicense());
                     }
-                    else if (!string.IsNullOrWhiteSpace(_ocrSaveMsg))
+                    var resultCollection = RecognizeLoadedImg(fileNames, out strMsg);
+                    if (resultCollection.Count > 0)
                     {
-                        ShowErrorMesage(ResManager.LoadKDString("识别结果保存失败", "0025697000007529"), _ocrSaveMsg);
+                        DoSyncSave(resultCollection);
+                        if (_lstOperateResult.Count > 0)
+                        {
+                            var jsSerializer = new JavaScriptSerializer();
+                            var resultJson = jsSerializer.Serialize(_lstOperateResult);
+                            FireCustomEvents(Key, "SanRecogOver", resultJson);
+                        }
+                        else if (!string.IsNullOrWhiteSpace(_ocrSaveMsg))
+                        {
+                            ShowErrorMesage(ResManager.LoadKDString("识别结果保存失败", "0025697000007529"), _ocrSaveMsg);
+                        }
                     }
-                }
-                else if (!string.IsNullOrWhiteSpace(strMsg))
-                {
-                    ShowErrorMesage(ResManager.LoadKDString("识别失败", "0025697000007531"), strMsg);
+                    else if (!string.IsNullOrWhiteSpace(strMsg))
+                    {
+                        ShowErrorMesage(ResManager.LoadKDString("识别失败", "0025697000007531"), strMsg);
+                    }
                 }
             }
-            _isSanning = false;
+            finally
+            {
+                _isSanning = false;
+            }
         }
 
         /// <summary>
@@ -456,7 +471,19 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
             LogOcrResult(jsonStr);
 
             BackgroundWorker backgroundWorker = new BackgroundWorker();
-            backgroundWorker.DoWork += new DoWorkEventHandler(backgroundWorker_DoWork);
+            var pendingSaves = _pendingSaves;
+            pendingSaves.AddCount();
+            backgroundWorker.DoWork += (sender, e) =>
+            {
+                try
+                {
+                    backgroundWorker_DoWork(sender, e);
+                }
+                finally
+                {
+                    pendingSaves.Signal();
+                }
+            };
 
             BillOcrResultCollection argument = ObjectUtils.CreateCopy(ocrResultCollection) as BillOcrResultCollection;
 
@@ -475,10 +502,18 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
                 try
                 {
                     var operateResult = _billOcrServiceProxy.SaveOcrResult(ocrResultCollection);
-
-                    foreach (var result in operateResult.OperateResult)
+                    if (!operateResult.IsSuccess)
                     {
-                        _lstOperateResult.Add(result);
+                        _ocrSaveMsg = string.Concat(operateResult.ValidationErrors.Select(x => x.Message + ";").Concat(operateResult.OperateResult.Select(x => x.Message + ";")));
+                        return;
+                    }
+
+                    lock (_lstOperateResult)
+                    {
+                        foreach (var result in operateResult.OperateResult)
+                        {
+                            _lstOperateResult.Add(result);
+                        }
                     }
 
                 }
@@ -716,7 +751,7 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
             var modListTemp = new List<int>();
             var templateInfo = _cboOcrTemplate.Value.ToString().Split('&');
 
-            if (templateInfo.Length <= 2)
+            if (templateInfo.Length < 2)
             {
                 ShowErrorMesage(ResManager.LoadKDString("识别模板加载失败。", "0025697000007530"));
                 return;

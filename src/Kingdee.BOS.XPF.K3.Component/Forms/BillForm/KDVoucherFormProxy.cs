@@ -95,7 +95,7 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
 			{
 				return;
 			}
-			if(e.Value != null && e.OldValue != null)
+			if(e.Value != null)
 			{
 				var grid = (_dataGridProxy.GridControl.View as TableView).Grid;
 				if (!ObjectUtils.IsNullOrEmptyOrWhiteSpace(grid))

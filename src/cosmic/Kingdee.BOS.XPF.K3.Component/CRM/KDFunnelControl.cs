@@ -156,7 +156,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
                 path.Fill = sb;
                 path.Data = pg;
                 path.MouseLeftButtonUp += new MouseButtonEventHandler(path_MouseLeftButtonUp);
-                path.Name = FKeyList[i];
+                path.Tag = FKeyList[i];
                 this.Children.Add(path);
 
 
@@ -192,7 +192,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
                 Path path = (System.Windows.Shapes.Path)sender;
 
                 FunnelEvenrArg FEA = new FunnelEvenrArg();
-                FEA.Add("FKey", path.Name);
+                FEA.Add("FKey", (string)path.Tag);
 
                 FunnelClick(sender, FEA);
             }
@@ -273,7 +273,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
             jObj.Add(key, value);
         }
 
-        public string ToString()
+        public override string ToString()
         {
             return JsonUtils.ToJsonString(jObj);
         }

@@ -92,7 +92,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
                     p.Fill = new SolidColorBrush(System.Windows.Media.Color.FromArgb(150, color.R, color.G, color.B));
                     p.Stroke = new SolidColorBrush(Colors.White);
                     p.MouseLeftButtonUp += new MouseButtonEventHandler(polygon_MouseLeftButtonUp);
-                    p.Name = JsonUtils.GetValue<string>(jObj, "FLevel", "");
+                    p.Tag = JsonUtils.GetValue<string>(jObj, "FLevel", "");
                     this.Children.Add(p);
                     #endregion 绘制正面
 
@@ -112,7 +112,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
                     p.Fill = new SolidColorBrush(color);
                     p.Stroke = new SolidColorBrush(Colors.White);
                     p.MouseLeftButtonUp += new MouseButtonEventHandler(polygon_MouseLeftButtonUp);
-                    p.Name = JsonUtils.GetValue<string>(jObj, "FLevel", "") + "_back";
+                    p.Tag = JsonUtils.GetValue<string>(jObj, "FLevel", "");
                     this.Children.Add(p);
                     #endregion 绘制背面
 
@@ -235,7 +235,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
                 Polygon path = (System.Windows.Shapes.Polygon)sender;
 
                 PyramidEvenrArg FEA = new PyramidEvenrArg();
-                FEA.Add("FLevel", path.Name);
+                FEA.Add("FLevel", (string)path.Tag);
 
                 PyramidClick(sender, FEA);
             }
@@ -250,7 +250,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
             jObj.Add(key, value);
         }
 
-        public string ToString()
+        public override string ToString()
         {
             return JsonUtils.ToJsonString(jObj);
         }

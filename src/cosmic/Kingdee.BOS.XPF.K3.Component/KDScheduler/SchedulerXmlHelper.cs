@@ -258,7 +258,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.KDScheduler
         public static void WriteToXmlCore<T, U>(NotificationCollection<U> sourceCollection, string fileName, MapperHandler<T, U> map)
         {
 
-            using (FileStream fStream = new FileStream(fileName, FileMode.Open, FileAccess.Write))
+            using (FileStream fStream = new FileStream(fileName, FileMode.Create, FileAccess.Write))
             {
                 NotificationCollection<T> collection = new NotificationCollection<T>();
                 foreach (U data in sourceCollection)

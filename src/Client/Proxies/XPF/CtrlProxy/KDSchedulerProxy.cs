@@ -438,8 +438,8 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
             }
             set
             {
-                DateTime date = new DateTime(1900, 1, 1, 9, 0, 0);
-                DateTime.TryParse(value, out date);
+                DateTime date;
+                if (!DateTime.TryParse(value, out date)) date = new DateTime(1900, 1, 1, 9, 0, 0);
                 scheduler.SchedulerControl.DayView.VisibleTime.Start = new TimeSpan(date.Hour, date.Minute, date.Second);
             }
         }
@@ -454,8 +454,8 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
             }
             set
             {
-                DateTime date = new DateTime(1900, 1, 1, 18, 0, 0);
-                DateTime.TryParse(value, out date);
+                DateTime date;
+                if (!DateTime.TryParse(value, out date)) date = new DateTime(1900, 1, 1, 18, 0, 0);
                 scheduler.SchedulerControl.DayView.VisibleTime.End = new TimeSpan(date.Hour, date.Minute, date.Second);
             }
         }
@@ -737,6 +737,10 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
             {
                 AppointmentsSource = SchedulerXmlHelper.LoadFromXml<SchedulerEventItem>(value);
             }
+            else
+            {
+                AppointmentsSource = new SchedulerBindingList<SchedulerEventItem>();
+            }
             scheduler.FillStorageData(AppointmentsSource, ResourceItemSource);
         }
 
@@ -796,6 +800,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
         {
             if (sourceCollection == null || sourceCollection.Count == 0)
             {
+                AppointmentsSource = new SchedulerBindingList<SchedulerEventItem>();
                 return "";
             }
             var result = new SchedulerBindingList<SchedulerEventItem>();
@@ -817,7 +822,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                             exceptions.ForEach(x =>
                             {
                                 object storedId = GetEventItemId(x);
-                                object exepetionId = null;
+                                object exepetionId = x.Id;
                                 if (x.Id == null && storedId != null)
                                 {
                                     exepetionId = storedId;
@@ -920,7 +925,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
         {
             var isNew = scheduler.SchedulerControl.Storage.AppointmentStorage.IsNewAppointment(e.Appointment);
 
-            if (isNew && scheduler.SchedulerControl.Storage.AppointmentStorage.Count > AppointmentsLimit)
+            if (isNew && scheduler.SchedulerControl.Storage.AppointmentStorage.Count >= AppointmentsLimit)
             {
                 e.Cancel = true;
                 ShowErrorMsg(string.Format(ResManager.LoadKDString("所有日程数量已达上限{0}，请先做日程数据清理。", "014005030026732", ""), AppointmentsLimit), "");
@@ -1028,14 +1033,13 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
         {
             bool isAdd = false;
             //如果是baseKey或者是exception  对Id再次赋值  修改页面的时候会把idkey清空
-            int appointmentId;
+            int appointmentId = GetAppointmentMaxId();
             foreach (DevExpress.XtraScheduler.Appointment apt in e.Objects)
             {
                 if ((apt.IsBase && apt.Id == null) || apt.IsException)
                 {
-                    appointmentId = GetAppointmentMaxId();
                     scheduler.SchedulerControl.Storage.SetAppointmentId(apt, appointmentId);
-                    SetEventItemId(apt, appointmentId);
+                    SetEventItemId(apt, appointmentId++);
                 }
                 if (apt.Type != DevExpress.XtraScheduler.AppointmentType.ChangedOccurrence)
                     isAdd = true;
