@@ -95,7 +95,7 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
         /// </summary>
         internal static void SelfRegister()
         {
-            int register = K3ControlProxyHelper.RegisteControlType(
+            K3ControlProxyHelper.RegisteControlType(
                 "Kingdee.BOS.XPF.K3.Component.BizFormProxy.BillOcrFormProxy",
                 () => new BillOcrFormProxy());
         }

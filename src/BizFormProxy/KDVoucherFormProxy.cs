@@ -290,7 +290,7 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
 			{
 				int focusedRowIndex = this._dataGridProxy.GridControl.View.FocusedRowHandle;
 				KDDataRow row = this._dataGridProxy.GridControl.CurrentItem as KDDataRow;
-				if (row != null && row != null && row != null)
+				if (row != null)
 				{
 					List<JToken> pks = row;
 					if (pks != null && pks.Count > 0)

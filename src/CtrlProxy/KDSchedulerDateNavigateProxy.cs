@@ -126,17 +126,16 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
             set
             {
                 this._weekrulenumber = value;
-                int num = value;
-                switch (num)
+                switch (value)
                 {
                     case 1:
-                        this.Control.WeekNumberRule = new CalendarWeekRule?(CalendarWeekRule.FirstDay);
+                        this.Control.WeekNumberRule = CalendarWeekRule.FirstDay;
                         return;
                     case 2:
-                        this.Control.WeekNumberRule = new CalendarWeekRule?(CalendarWeekRule.FirstFourDayWeek);
+                        this.Control.WeekNumberRule = CalendarWeekRule.FirstFourDayWeek;
                         return;
                     case 3:
-                        this.Control.WeekNumberRule = new CalendarWeekRule?(CalendarWeekRule.FirstFullWeek);
+                        this.Control.WeekNumberRule = CalendarWeekRule.FirstFullWeek;
                         return;
                     default:
                         this.Control.WeekNumberRule = null;
@@ -148,8 +147,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
 
         protected override DateNavigator InitControl()
         {
-            DateNavigator control = new DateNavigator();
-            return control;
+            return new DateNavigator();
         }
 
         public override void LoadConfig(JSONObject config)

@@ -22,7 +22,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
 
         internal static void SelfRegister()
         {
-            int result = K3ControlProxyHelper.RegisteControlType("kdscheduler", () =>
+            K3ControlProxyHelper.RegisteControlType("kdscheduler", () =>
             {
                 return new KDSchedulerProxy(true);
             });
@@ -964,7 +964,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
 
             if (e.Appointment.Id != null)
             {
-                var existsEventItem = AppointmentsSource.List.Where(x => (int)x.Id == (int)e.Appointment.Id).FirstOrDefault();
+                var existsEventItem = AppointmentsSource.List.Where(x => x.Id == (int)e.Appointment.Id).FirstOrDefault();
                 if (existsEventItem != null && !existsEventItem.ResourceIdLoadFirst && !string.IsNullOrWhiteSpace(existsEventItem.ResourceIds))
                 {
                     var resourceids = existsEventItem.ResourceIds.Split(',');
@@ -1071,7 +1071,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
         {
             if (AppointmentsSource.Count == 0)
                 return 0;
-            return AppointmentsSource.List.Select(x => (int)x.Id).Max() + 1;
+            return AppointmentsSource.List.Select(x => x.Id).Max() + 1;
         }
 
         private object GetEventItemId(DevExpress.XtraScheduler.Appointment apt)

@@ -198,8 +198,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.KDScheduler
                     {
                         normalzeindex = 0;
                     }
-                    String display1 = display[k];
-                    statuses.Add(new AppointmentStatus(AppointmentStatusType.Custom, _listStatusColors[normalzeindex], display1));
+                    statuses.Add(new AppointmentStatus(AppointmentStatusType.Custom, _listStatusColors[normalzeindex], display[k]));
                     normalzeindex++;
                 }
             }
@@ -229,8 +228,7 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.KDScheduler
                     {
                         normalzeindex = _listStatusColors.Count - 1;
                     }
-                    String display1 = display[k];
-                    labels.Add(new AppointmentLabel(_listStatusColors[normalzeindex], display1));
+                    labels.Add(new AppointmentLabel(_listStatusColors[normalzeindex], display[k]));
                     normalzeindex--;
                 }
             }

@@ -339,22 +339,19 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.KDScheduler
        
         private static string ConvertStreamToBase64(System.IO.Stream stream)
         {
-            string str = "";
             if (stream == null)
             {
-                return str;
+                return "";
             }
-            long num = stream.Length;
-            byte[] buffer = new byte[num];
-            int num2 = stream.Read(buffer, 0, buffer.Length);
-            int num3 = num2;
-            while ((num2 > 0) && (num2 < buffer.Length))
+            byte[] buffer = new byte[stream.Length];
+            int read = stream.Read(buffer, 0, buffer.Length);
+            int offset = read;
+            while ((read > 0) && (read < buffer.Length))
             {
-                num2 = stream.Read(buffer, num3, buffer.Length - num3);
-                num3 += num2;
+                read = stream.Read(buffer, offset, buffer.Length - offset);
+                offset += read;
             }
-            str = buffer.ToBase64();
-            return str;
+            return buffer.ToBase64();
         }
     }
 }

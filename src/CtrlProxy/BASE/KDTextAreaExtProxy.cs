@@ -15,7 +15,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy.BASE
     {
         internal static void SelfRegister()
         {
-            var result = K3ControlProxyHelper.RegisteControlType("kdtextareaext", () =>
+            K3ControlProxyHelper.RegisteControlType("kdtextareaext", () =>
             {
                 return new KDTextAreaExtProxy(true);
             });

@@ -15,7 +15,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy.CRM
     {
         internal static void SelfRegister()
         {
-            var result = K3ControlProxyHelper.RegisteControlType("kdfunnelid", () =>
+            K3ControlProxyHelper.RegisteControlType("kdfunnelid", () =>
             {
                 return new KDFunnelControlProxy();
             });

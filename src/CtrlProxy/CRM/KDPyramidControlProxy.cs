@@ -15,7 +15,7 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy.CRM
     {
         internal static void SelfRegister()
         {
-            var result = K3ControlProxyHelper.RegisteControlType("kdpyramid", () =>
+            K3ControlProxyHelper.RegisteControlType("kdpyramid", () =>
             {
                 return new KDPyramidControlProxy();
             });
