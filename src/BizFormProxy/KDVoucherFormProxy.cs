@@ -217,8 +217,8 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
 			var grid = tableView == null ? null : tableView.Grid;
 			if (grid != null)
 			{
-				var strCol = "FDEBIT";
-				var strCol1 = "FCREDIT";
+				var strDebitCol = "FDEBIT";
+				var strCreditCol = "FCREDIT";
 				// 当前行
 				int currRowIndex = GetCurrentRowIndex();
 				if (currRowIndex < 0)
@@ -240,22 +240,22 @@ namespace Kingdee.BOS.XPF.K3.Component.BizFormProxy
 					// 累己不包括当前行
 					if (row != currRowIndex)
 					{
-						totalAmtDebit += GetCellValue(grid, strCol, row);
-						totalAmtCredit += GetCellValue(grid, strCol1, row);
+						totalAmtDebit += GetCellValue(grid, strDebitCol, row);
+						totalAmtCredit += GetCellValue(grid, strCreditCol, row);
 					}
 					row++;
 					objRow = grid.GetRow(row);
 				}
 				decimal difference = totalAmtDebit - totalAmtCredit;
-				if (strFieldName == strCol)
+				if (strFieldName == strDebitCol)
 				{
-					grid.SetCellValue(currRowIndex, strCol, difference * -1);
-					grid.SetCellValue(currRowIndex, strCol1, 0);
+					grid.SetCellValue(currRowIndex, strDebitCol, difference * -1);
+					grid.SetCellValue(currRowIndex, strCreditCol, 0);
 				}
 				else
 				{
-					grid.SetCellValue(currRowIndex, strCol, 0);
-					grid.SetCellValue(currRowIndex, strCol1, difference);
+					grid.SetCellValue(currRowIndex, strDebitCol, 0);
+					grid.SetCellValue(currRowIndex, strCreditCol, difference);
 				}
 			}
 		}

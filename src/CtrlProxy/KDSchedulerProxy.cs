@@ -634,19 +634,19 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                 m_bar.AllowQuickCustomization = DevExpress.Utils.DefaultBoolean.False;
                 scheduler.barManager1.Bars.Add(m_bar);
             }
-            DevExpress.Xpf.Bars.BarButtonItem biFollowers;
+            DevExpress.Xpf.Bars.BarButtonItem biButton;
             foreach (var v in jValue)
             {
                 var jObject = (JObject)v;
                 if (jObject["ButtonName"] != null && !string.IsNullOrEmpty(jObject["ButtonName"].ToString())
                     && jObject["Description"] != null && !string.IsNullOrEmpty(jObject["Description"].ToString()))
                 {
-                    biFollowers = new DevExpress.Xpf.Bars.BarButtonItem();
-                    biFollowers.Name = jObject["ButtonName"].ToString();
-                    biFollowers.Description = jObject["Description"].ToString();
-                    biFollowers.Content = jObject["Description"].ToString();
-                    biFollowers.ItemClick += UsedefineButton_ItemClick;
-                    m_bar.ItemLinks.Add(biFollowers);
+                    biButton = new DevExpress.Xpf.Bars.BarButtonItem();
+                    biButton.Name = jObject["ButtonName"].ToString();
+                    biButton.Description = jObject["Description"].ToString();
+                    biButton.Content = jObject["Description"].ToString();
+                    biButton.ItemClick += UsedefineButton_ItemClick;
+                    m_bar.ItemLinks.Add(biButton);
                 }
             }
         }
@@ -662,24 +662,24 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                 m_bar.AllowQuickCustomization = DevExpress.Utils.DefaultBoolean.False;
                 scheduler.barManager1.Bars.Add(m_bar);
             }
-            DevExpress.Xpf.Bars.BarSubItem biFollowerbar = new DevExpress.Xpf.Bars.BarSubItem();
-            biFollowerbar.Name = ButtonName;
-            biFollowerbar.Description = Description;
-            biFollowerbar.Content = Description;
-            m_bar.ItemLinks.Add(biFollowerbar);
-            DevExpress.Xpf.Bars.BarButtonItem biFollowers;
+            DevExpress.Xpf.Bars.BarSubItem biSubItem = new DevExpress.Xpf.Bars.BarSubItem();
+            biSubItem.Name = ButtonName;
+            biSubItem.Description = Description;
+            biSubItem.Content = Description;
+            m_bar.ItemLinks.Add(biSubItem);
+            DevExpress.Xpf.Bars.BarButtonItem biButton;
             foreach (var v in jValue)
             {
                 var jObject = (JObject)v;
                 if (jObject["ButtonName"] != null && !string.IsNullOrEmpty(jObject["ButtonName"].ToString())
                     && jObject["Description"] != null && !string.IsNullOrEmpty(jObject["Description"].ToString()))
                 {
-                    biFollowers = new DevExpress.Xpf.Bars.BarButtonItem();
-                    biFollowers.Name = jObject["ButtonName"].ToString();
-                    biFollowers.Description = jObject["Description"].ToString();
-                    biFollowers.Content = jObject["Description"].ToString();
-                    biFollowers.ItemClick += UsedefineButton_ItemClick;
-                    biFollowerbar.ItemLinks.Add(biFollowers);
+                    biButton = new DevExpress.Xpf.Bars.BarButtonItem();
+                    biButton.Name = jObject["ButtonName"].ToString();
+                    biButton.Description = jObject["Description"].ToString();
+                    biButton.Content = jObject["Description"].ToString();
+                    biButton.ItemClick += UsedefineButton_ItemClick;
+                    biSubItem.ItemLinks.Add(biButton);
                 }
             }
         }
@@ -782,8 +782,8 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                 //如果有  就判断是不是存在重复的Id值
                 if (AppointmentsSource != null)
                 {
-                    var hasevnetid = AppointmentsSource.List.Where(x => x.Id == eventItem.Id).Count();
-                    if (hasevnetid > 0)
+                    var hasEventId = AppointmentsSource.List.Where(x => x.Id == eventItem.Id).Count();
+                    if (hasEventId > 0)
                     {
                         continue;
                     }
@@ -805,14 +805,14 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
             }
             var result = new SchedulerBindingList<SchedulerEventItem>();
             //遍历日程业务逻辑进行Id值系统化
-            object evnetId;
+            object eventId;
             foreach (DevExpress.XtraScheduler.Appointment apt in sourceCollection)
             {
-                evnetId = apt.Id == null ? GetEventItemId(apt) : apt.Id;
-                if (evnetId != null)
+                eventId = apt.Id == null ? GetEventItemId(apt) : apt.Id;
+                if (eventId != null)
                 {
                     //完善了日志的Id值
-                    scheduler.SchedulerControl.Storage.SetAppointmentId(apt, evnetId);
+                    scheduler.SchedulerControl.Storage.SetAppointmentId(apt, eventId);
                     result.Add(SchedulerXmlHelper.CreateEventItemFromAppointment(apt));
                     if (apt.HasExceptions)
                     {
@@ -822,16 +822,16 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                             exceptions.ForEach(x =>
                             {
                                 object storedId = GetEventItemId(x);
-                                object exepetionId = x.Id;
+                                object exceptionId = x.Id;
                                 if (x.Id == null && storedId != null)
                                 {
-                                    exepetionId = storedId;
+                                    exceptionId = storedId;
                                 }
-                                if (exepetionId == null)
+                                if (exceptionId == null)
                                 {
-                                    exepetionId = GetAppointmentMaxId();
-                                    scheduler.SchedulerControl.Storage.SetAppointmentId(x, exepetionId);
-                                    SetEventItemId(x, exepetionId);
+                                    exceptionId = GetAppointmentMaxId();
+                                    scheduler.SchedulerControl.Storage.SetAppointmentId(x, exceptionId);
+                                    SetEventItemId(x, exceptionId);
                                 }
                                 var eventItem = SchedulerXmlHelper.CreateEventItemFromAppointment(x);
                                 var refModell = new DevExpress.XtraScheduler.Xml.PatternReferenceContextElement(new DevExpress.XtraScheduler.Xml.PatternReference(x.RecurrenceInfo.Id, x.RecurrenceIndex));
@@ -953,9 +953,9 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy
                         {
                             exceptions.ForEach(x =>
                             {
-                                var exepetionId = GetEventItemId(x);
-                                scheduler.SchedulerControl.Storage.SetAppointmentId(x, exepetionId);
-                                SetEventItemId(x, exepetionId);
+                                var exceptionId = GetEventItemId(x);
+                                scheduler.SchedulerControl.Storage.SetAppointmentId(x, exceptionId);
+                                SetEventItemId(x, exceptionId);
                             });
                         }
                     }

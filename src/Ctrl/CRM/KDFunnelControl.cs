@@ -124,16 +124,16 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
 
                 //计算漏斗的高度和顶部缩小宽度
                 double height = 0;
-                double formeater = 0;
+                double inset = 0;
                 if (FvalueList[i] == 0)
                 {
                     height = 10;
-                    formeater = 2;
+                    inset = 2;
                 }
                 else
                 {
                     height = Convert.ToInt32((Di * FvalueList[i] / TotalValue)) + 10;
-                    formeater = Convert.ToInt32(height / Di * Ci * (0.4) / 2);
+                    inset = Convert.ToInt32(height / Di * Ci * (0.4) / 2);
                 }
 
                 d = new StringBuilder();
@@ -141,10 +141,10 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
                 d.Append("C" + X0 + "," + (Y0 + Kb) + " "
                                     + (X0 + Ai) + "," + (Y0 + Kb) + " "
                                     + (X0 + Ai) + "," + Y0);
-                d.Append("L" + (X0 + Ai - formeater) + "," + (Y0 + height));
-                d.Append("C" + (X0 + Ai - formeater) + "," + (Y0 + height + Kb) + " "
-                                    + (X0 + formeater) + "," + (Y0 + height + Kb) + " "
-                                    + (X0 + formeater) + "," + (Y0 + height));
+                d.Append("L" + (X0 + Ai - inset) + "," + (Y0 + height));
+                d.Append("C" + (X0 + Ai - inset) + "," + (Y0 + height + Kb) + " "
+                                    + (X0 + inset) + "," + (Y0 + height + Kb) + " "
+                                    + (X0 + inset) + "," + (Y0 + height));
                 d.Append("Z");
 
 
@@ -178,9 +178,9 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
                 this.Children.Add(txBlock);
                 Li = Li + 20;
                 #endregion 绘制记录说明
-                Ai = Ai - formeater * 2;    //计算第二个图形底部宽度
+                Ai = Ai - inset * 2;    //计算第二个图形底部宽度
                 Y0 = Y0 + height + 2;
-                X0 = X0 + formeater;
+                X0 = X0 + inset;
             }
             #endregion 绘制漏斗图主体
         }

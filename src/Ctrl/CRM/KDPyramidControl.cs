@@ -232,12 +232,12 @@ namespace Kingdee.BOS.XPF.K3.Component.Ctrl.CRM
         {
             if (PyramidClick != null)
             {
-                Polygon path = (System.Windows.Shapes.Polygon)sender;
+                Polygon polygon = (System.Windows.Shapes.Polygon)sender;
 
-                PyramidEvenrArg FEA = new PyramidEvenrArg();
-                FEA.Add("FLevel", (string)path.Tag);
+                PyramidEvenrArg args = new PyramidEvenrArg();
+                args.Add("FLevel", (string)polygon.Tag);
 
-                PyramidClick(sender, FEA);
+                PyramidClick(sender, args);
             }
         }
     }

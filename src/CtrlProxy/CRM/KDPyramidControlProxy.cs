@@ -28,9 +28,9 @@ namespace Kingdee.BOS.XPF.K3.Component.CtrlProxy.CRM
         /// <returns>返回该控件类型需要的控件对像实例。完全自定义前端控件命令数据格式需要生成的控件类型</returns>
         protected override KDPyramidControl InitControl()
         {
-            KDPyramidControl funnel = new KDPyramidControl();
-            funnel.PyramidClick += new EventHandler<PyramidEvenrArg>(pyramid_PyramidClick);
-            return funnel;
+            KDPyramidControl pyramid = new KDPyramidControl();
+            pyramid.PyramidClick += new EventHandler<PyramidEvenrArg>(pyramid_PyramidClick);
+            return pyramid;
         }
 
         private void pyramid_PyramidClick(object sender, PyramidEvenrArg e)
